@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Forwards a click on the left arrow to the assigned controller.
+/// </summary>
+public class ArrowLeft : MonoBehaviour 
+{
+	public ArrowControlIer controller;
+	
+	void OnClick() 
+	{
+		controller.ShitLeft();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Forwards a click on the right arrow to the assigned controller.
+/// </summary>
+public class ArrowRight : MonoBehaviour 
+{
+	public ArrowControlIer controller;
+	
+	void OnClick() 
+	{
+		controller.ShitRight();
+	}
+}
