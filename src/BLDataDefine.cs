@@ -117,3 +117,31 @@ public class BLRcvIapVerify : BLRcv
 {
 	public BLTypeIapVerify	result;
 }
+
+/// <summary>
+/// Answer status; 0 is no answer or a failure, so an empty BLRcv is never a success.
+/// </summary>
+public enum BLStatus
+{
+	statusFailure = 0,
+	statusSuccess = 1,
+}
+
+public enum BLTypeDevice
+{
+	deviceAndroid = 1,
+}
+
+/// <summary>
+/// Receipt verify result; 0 means not paid.
+/// </summary>
+public enum BLTypeIapVerify
+{
+	verifyNotPaid = 0,
+	verifyPaid = 1,
+}
+
+public enum BLTypeIapGoods
+{
+	goodsUnlockBus = 1,
+}

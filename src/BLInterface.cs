@@ -1,6 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
+public delegate void loginDidFinish(BLInterface net, BLRcvLogin result);
+public delegate void verifyDidFinish(BLInterface net, BLRcvIapVerify result);
+public delegate void uploadTokenDidFinish(BLInterface net, BLRcv result);
+
 /// <summary>
 /// All transport components share one persistent GameObject, so requests survive scene loads.
 /// </summary>

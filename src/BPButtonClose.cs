@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum BPButton
+{
+	Close,
+	Yes,
+	No,
+}
+
 /// <summary>
 /// Message-box button that reports its buttonType to the callback and then closes its dialog.
 /// </summary>

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void messageBoxDelegate(BPButton button);
+
 /// <summary>
 /// Builds the pop-up message box; the mask bits pick its buttons: CLOSE 1, NO 2, YES 4.
 /// </summary>

@@ -1,6 +1,11 @@
 using UnityEngine;
 using LitJson;
 
+public enum FaileReson {
+    OutOfTime,
+    Crashed,
+}
+
 /// <summary>
 /// Reads its result from the static fields, which the game scene must set before this scene loads.
 /// </summary>
