@@ -82,8 +82,8 @@ public class ResultScene : MonoBehaviour {
                 }
             }
 
-            // From here the indices point at the next level, so the analytics event below is named
-            // after that level on a win.
+            // From here the indices point at the next level; the analytics event below still names
+            // the level that was played.
             levelIndex = levelIndex + 1;
             if(levelIndex >= BPConstant.countLevel[stageIndex]) {
                 levelIndex = 0;
@@ -117,7 +117,7 @@ public class ResultScene : MonoBehaviour {
         NGUITools.PlaySound(iswin ? audioClipWon : audioClipFailed);
 
         //analytics
-        string eventName = string.Format("level-{0}-{1:D2}", stageIndex + 1, levelIndex + 1);
+        string eventName = string.Format("level-{0}-{1:D2}", BPDataShare.Instance.stageIndex + 1, BPDataShare.Instance.levelIndex + 1);
         // Example event name: stage index 0, level index 4 gives "level-1-05".
         JsonData paramJson = new JsonData();
         if(iswin) {
