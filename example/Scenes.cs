@@ -95,7 +95,7 @@ Wall: Transform(localPosition=0,1.5,-12), BoxCollider(size=6,3,1), Renderer
     public static void LoadAndWait(string scene, string arrival)
     {
         Application.LoadLevelAsync(scene);
-        RunUntil(() => Application.loadedLevelName == arrival);
+        RunUntil(() => Application.loadedLevelName == arrival && !Application.isLoadingLevel);
         Host.Step();
     }
 

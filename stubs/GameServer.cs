@@ -11,12 +11,15 @@ public static class GameServer
     static readonly Dictionary<string, uint> uids = new Dictionary<string, uint>();
     static readonly Dictionary<uint, string> sessions = new Dictionary<uint, string>();
     public static readonly Dictionary<uint, string> tokens = new Dictionary<uint, string>();
+    // While false, the server can't be reached: every request gets an error and no text.
+    public static bool online = true;
 
     public static string Post(string url, string form, out string error)
     {
         Dictionary<string, string> fields = form.Split('&').Select(p => p.Split('=', 2))
             .ToDictionary(p => p[0], p => p.Length > 1 ? Uri.UnescapeDataString(p[1].Replace('+', ' ')) : "");
-        error = null;
+        error = online ? null : "Could not resolve host";
+        if (!online) return "";
         switch (new Uri(url).AbsolutePath)
         {
             case "/user/login/v1.0":
@@ -55,5 +58,6 @@ public static class GameServer
         uids.Clear();
         sessions.Clear();
         tokens.Clear();
+        online = true;
     }
 }

@@ -20,6 +20,7 @@ namespace UnityEngine
         static string pendingScene;
         static AsyncOperation pendingLoad;
 
+        public static IEnumerable<GameObject> Objects { get { return objects; } }
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested;
 
@@ -31,8 +32,14 @@ namespace UnityEngine
             foreach (GameObject root in Prefab.Parse(sceneText)) Clone(root, null, Quaternion.identity).name = root.name;
         }
 
+        // Every object of the last run compares equal to null from here on.
         public static void Reset()
         {
+            foreach (GameObject g in objects)
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             objects.Clear();
             kept.Clear();
             destroyQueue.Clear();
