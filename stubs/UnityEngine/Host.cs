@@ -282,7 +282,7 @@ namespace UnityEngine
             {
                 f.SetValue(target, Remap(f.GetValue(source), map));
             }
-            if (source is Behaviour b) ((Behaviour)target).isEnabled = b.isEnabled;
+            if (source is Behaviour b) ((Behaviour)target).enabledSelf = b.enabledSelf;
             for (Type t = type; t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))

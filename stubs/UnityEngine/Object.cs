@@ -137,14 +137,14 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool isEnabled = true;
+        internal bool enabledSelf = true;
         public bool enabled
         {
-            get { return isEnabled; }
+            get { return enabledSelf; }
             set
             {
-                if (isEnabled == value) return;
-                isEnabled = value;
+                if (enabledSelf == value) return;
+                enabledSelf = value;
                 if (awake && gameObject.inScene && gameObject.activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
