@@ -133,14 +133,16 @@ namespace UnityEngine
                 body.transform.position += body.velocity * deltaTime;
             }
             List<BoxCollider> boxes = Colliders();
+            Rigidbody[] bodies = boxes.Select(c => c.attachedRigidbody).ToArray();
+            Vector3[][] corners = boxes.Select(c => c.Corners()).ToArray();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !Overlap(a, b, out Vector3 point)) continue;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((ra == null && rb == null) || ra == rb || !Overlap(corners[i], corners[j], out Vector3 point)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     Enter(a, ra, b, rb, point);
@@ -150,9 +152,8 @@ namespace UnityEngine
             touching = now;
         }
 
-        static bool Overlap(BoxCollider a, BoxCollider b, out Vector3 point)
+        static bool Overlap(Vector3[] ca, Vector3[] cb, out Vector3 point)
         {
-            Vector3[] ca = a.Corners(), cb = b.Corners();
             Vector3 min = new Vector3(System.Math.Max(ca.Min(c => c.x), cb.Min(c => c.x)), System.Math.Max(ca.Min(c => c.y), cb.Min(c => c.y)), System.Math.Max(ca.Min(c => c.z), cb.Min(c => c.z)));
             Vector3 max = new Vector3(System.Math.Min(ca.Max(c => c.x), cb.Max(c => c.x)), System.Math.Min(ca.Max(c => c.y), cb.Max(c => c.y)), System.Math.Min(ca.Max(c => c.z), cb.Max(c => c.z)));
             point = (min + max) * 0.5f;
