@@ -356,11 +356,13 @@ public class PlayTests : GameTest
         Assert.False(BPInput.isGamePaused);
         Assert.Same(old, Bus);
 
-        Bus.position = new Vector3(3, Bus.position.y, 5);
+        Scenes.Press("MotorButton", true);
+        Scenes.DriveTo(new Vector3(3, 0, 5));
         Scenes.Click("CarChange");
         BPDataShare.Instance.rcvLogin.game.busID = 4;
         Scenes.Click("BusShop(Clone)/Body/PlayButton");
         Host.Step();
+        Assert.False(BPInput.isGameOver);
         Assert.Equal("Bus04(Clone)", Bus.name);
         Assert.True(old == null);
         Assert.Equal(new Vector3(3, BPConstant.busPosY[3] + BPConstant.jumpHeight, 5), Bus.position);

@@ -58,11 +58,12 @@ namespace UnityEngine
             GameServer.Reset();
         }
 
-        // One frame: Start, FixedUpdate, physics, Update, coroutines, LateUpdate, then the
-        // destroys and the scene load that the frame asked for.
+        // One frame: the destroys asked for between frames, Start, FixedUpdate, physics, Update,
+        // coroutines, LateUpdate, then the destroys and the scene load that the frame asked for.
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.deltaTime = deltaTime;
+            DestroyQueued();
             RunStarts();
             Broadcast("FixedUpdate");
             Physics.Step(deltaTime);
@@ -125,7 +126,7 @@ namespace UnityEngine
             }
         }
 
-        static void EndOfFrame()
+        static void DestroyQueued()
         {
             while (destroyQueue.Count > 0)
             {
@@ -133,6 +134,11 @@ namespace UnityEngine
                 destroyQueue.Clear();
                 foreach (Object o in queue) DestroyNow(o);
             }
+        }
+
+        static void EndOfFrame()
+        {
+            DestroyQueued();
             if (pendingScene == null) return;
             string name = pendingScene;
             AsyncOperation load = pendingLoad;
