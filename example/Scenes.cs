@@ -53,9 +53,9 @@ UI Root (2D)
         BrakeButton: UISprite, BPButtonBrake
         GearButton: UISprite, BPButtonGear
         CameraSwitch: BPCameraSwitch(mirrorTop=Camera/Anchor/Panel/MirrorTop; mirrorLeft=Camera/Anchor/Panel/MirrorLeft; mirrorRight=Camera/Anchor/Panel/MirrorRight)
-        MirrorTop: UISprite
-        MirrorLeft: UISprite
-        MirrorRight: UISprite
+        MirrorTop inactive: UISprite
+        MirrorLeft inactive: UISprite
+        MirrorRight inactive: UISprite
         DragHit: BPDragHit
         PauseButton: PauseButton
         CarChange: CarChange

@@ -128,9 +128,11 @@ public class PlayTests : GameTest
     public void CamerasSwitchOrbitAndFollow()
     {
         StartLevel(0, 1);
+        string[] mirrors = { "MirrorTop", "MirrorLeft", "MirrorRight" };
+        Assert.All(mirrors, m => Assert.Null(GameObject.Find(m)));
         Scenes.Click("CameraSwitch");
         Assert.Equal(CameraView.first, BPInput.cameraView);
-        Assert.NotNull(GameObject.Find("MirrorLeft"));
+        Assert.All(mirrors, m => Assert.NotNull(GameObject.Find(m)));
         Assert.NotNull(GameObject.Find("FirstPersonCamera/CameraFront"));
         Assert.Null(GameObject.Find("MainCamera"));
         Scenes.Click("CameraSwitch");
