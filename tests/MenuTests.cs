@@ -159,17 +159,19 @@ public class MenuTests : GameTest
         Assert.Equal("off", Get<UISprite>(bar + "SoundButton").spriteName);
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(0, PlayerPrefs.GetInt(BPConstant.kSoundOn, 1));
-        PlayerPrefs.Save();
-        AudioListener.volume = 1;
-        typeof(BPDataShare).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        Assert.NotNull(BPDataShare.Instance);
-        Assert.Equal(0, AudioListener.volume);
 
         Scenes.Click(bar + "ContactButton");
         Assert.Equal("mailto:feedback@studio.example?subject=Bus%20Simulator%203D%20%28android%20v2.3%29%20Suggestion", Host.OpenedUrls.Single());
 
         Scenes.Click(bar + "CloseButton");
         Assert.Null(GameObject.Find("Setting(Clone)"));
+
+        // Quit, then start again: the sound stays off.
+        Scenes.Find("DDAplication").SendMessage("confirmExitApplicatonMsg", "");
+        Host.Reset();
+        typeof(BPDataShare).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Assert.NotNull(BPDataShare.Instance);
+        Assert.Equal(0, AudioListener.volume);
     }
 
     [Fact]

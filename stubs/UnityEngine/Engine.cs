@@ -41,7 +41,8 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
         public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
-        public static void Quit() { Host.QuitRequested = true; }
+        // Unity writes PlayerPrefs when the application quits.
+        public static void Quit() { Host.QuitRequested = true; PlayerPrefs.Save(); }
     }
 
     public static class SystemInfo
