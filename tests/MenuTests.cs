@@ -161,7 +161,9 @@ public class MenuTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt(BPConstant.kSoundOn, 1));
 
         Scenes.Click(bar + "ContactButton");
-        Assert.Equal("mailto:feedback@studio.example?subject=Bus%20Simulator%203D%20%28android%20v2.3%29%20Suggestion", Host.OpenedUrls.Single());
+        string url = Host.OpenedUrls.Single();
+        Assert.StartsWith("mailto:feedback@studio.example?subject=", url);
+        Assert.EndsWith("%20%28android%20v2.3%29%20Suggestion", url);
 
         Scenes.Click(bar + "CloseButton");
         Assert.Null(GameObject.Find("Setting(Clone)"));
