@@ -28,8 +28,10 @@ public class zhamen : MonoBehaviour {
             return;
         }
 
+        // The pole's angle within half a turn of its resting angle, so that it does not wrap at 0 and 360.
+        float angle = horizontalAngles + Mathf.DeltaAngle(horizontalAngles, zhuang.localEulerAngles.z);
         if (isup) {
-            if ((isClockwise && zhuang.localEulerAngles.z <= verticalAngles) || (!isClockwise && zhuang.localEulerAngles.z >= verticalAngles)) {
+            if ((isClockwise && angle <= verticalAngles) || (!isClockwise && angle >= verticalAngles)) {
                 zhuang.RotateAround(zhuang.position, zhuang.forward, rotationPerSencond * Time.deltaTime * flag);
             } else {
                 intervaltime += Time.deltaTime;
@@ -39,7 +41,7 @@ public class zhamen : MonoBehaviour {
                 }
             }
         } else {
-            if ((isClockwise && zhuang.localEulerAngles.z >= horizontalAngles) || (!isClockwise && zhuang.localEulerAngles.z <= horizontalAngles)) {
+            if ((isClockwise && angle >= horizontalAngles) || (!isClockwise && angle <= horizontalAngles)) {
                 zhuang.RotateAround(zhuang.position, zhuang.forward, - rotationPerSencond * Time.deltaTime * flag);
             } else {
                 intervaltime += Time.deltaTime;

@@ -314,6 +314,16 @@ public class PlayTests : GameTest
         }
         Assert.InRange(highest, 99f, 106f);
         Assert.InRange(lowestAfter, 4f, 11f);
+
+        // Gates whose angles pass 0 degrees stop there and turn back.
+        Host.Load("GateCw: zhamen(zhuang=Pole)\n  Pole: Transform\nGateCcw: zhamen(zhuang=Pole; isClockwise=false)\n  Pole: Transform(localRotation=0,0,10)");
+        Transform cw = Scenes.Find("GateCw/Pole").transform, ccw = Scenes.Find("GateCcw/Pole").transform;
+        for (int i = 0; i < 50; i++)
+        {
+            Host.Step(0.5f);
+            Assert.True(cw.localEulerAngles.z < 96f || cw.localEulerAngles.z > 354f);
+            Assert.True(ccw.localEulerAngles.z < 16f || ccw.localEulerAngles.z > 274f);
+        }
     }
 
     [Fact]
