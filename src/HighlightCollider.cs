@@ -71,8 +71,12 @@ public class HighlightCollider : MonoBehaviour
 		for (int i = 0; i < colliders.Length; ++i)
 		{
 			ColliderInfo info = colliders[i];
-			// Every stored object must still exist while flashing. Any material other than the
+			// A stored object that was destroyed is skipped. Any material other than the
 			// stored normal one is replaced by the normal one.
+			if (null == info.colliderObject)
+			{
+				continue;
+			}
 			Material target = info.colliderObject.renderer.material;
 			target = (target == info.normal) ? info.highlight : info.normal;
 			info.colliderObject.renderer.material = target;

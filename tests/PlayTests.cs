@@ -227,6 +227,12 @@ public class PlayTests : GameTest
         Assert.Single(Host.Objects, g => g.name == "Spark(Clone)");
         Scenes.RunUntil(() => wall.material != normal, 20);
         Assert.Equal(Color.red, wall.material.color);
+        // A hit object that is destroyed no longer flashes, and the others go on.
+        GameObject box = new GameObject("Box");
+        box.AddComponent<Renderer>();
+        Bus.GetComponent<HighlightCollider>().AddColliderObject(box);
+        Object.Destroy(box);
+        Scenes.RunUntil(() => wall.material == normal, 20);
         Assert.NotNull(GameObject.Find("PreResult(Clone)"));
         Assert.Equal(FaileReson.Crashed, ResultScene.reason);
         Host.Run(90);
