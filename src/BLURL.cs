@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BLURL
 {
-	public const string URL_ROOT					= "http://game-server.example";
+	public const string URL_ROOT					= "https://game-server.example";
 	public const string URL_COMMON					= "lang={0:s}&devicetype={1:d}&userid={2:d}&sessionid={3:s}&version={4:s}";
 	public const string URL_LOGIN					= "/user/login/v1.0";
 	public const string URL_IAP_VERIFY				= "/goods/androidverify/v1.0";
