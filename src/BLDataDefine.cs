@@ -29,9 +29,9 @@ public class BLUserGame {
         string path = Application.persistentDataPath + "/BLUserGame" + ".xml";
         if (File.Exists(path)) {
             XmlSerializer ser = new XmlSerializer(typeof(BLUserGame));
-            StreamReader streamer = new StreamReader(path);
-            game = (BLUserGame)ser.Deserialize(streamer);
-            streamer.Close();
+            using (StreamReader streamer = new StreamReader(path)) {
+                game = (BLUserGame)ser.Deserialize(streamer);
+            }
             return true;
         }
         game = new BLUserGame();
@@ -67,9 +67,9 @@ public class BLChartboostConfig {
         string path = Application.persistentDataPath + "/BLChartboostConfig" + ".xml";
         if (File.Exists(path)) {
             XmlSerializer ser = new XmlSerializer(typeof(BLChartboostConfig));
-            StreamReader streamer = new StreamReader(path);
-            cfg = (BLChartboostConfig)ser.Deserialize(streamer);
-            streamer.Close();
+            using (StreamReader streamer = new StreamReader(path)) {
+                cfg = (BLChartboostConfig)ser.Deserialize(streamer);
+            }
             return true;
         }
         cfg = new BLChartboostConfig();
