@@ -15,7 +15,7 @@ public class ArrowControl : ArrowControlIer
 
 	public float springStrength = 8f;
 
-	public override bool CanShitLeft()
+	public override bool CanShiftLeft()
 	{
 		return GetCurrentPageIndex() > 0;
 	}
@@ -24,17 +24,17 @@ public class ArrowControl : ArrowControlIer
 	{
 		// Right is allowed exactly when left is not, so every page after the first disables the
 		// right arrow.
-		return !CanShitLeft();
+		return !CanShiftLeft();
 	}
 
-	public override void ShitLeft()
+	public override void ShiftLeft()
 	{
-		if (CanShitLeft()) {
+		if (CanShiftLeft()) {
 			GotoPage(GetCurrentPageIndex() - 1,true,springStrength);
 		}
 	}
 
-	public override void ShitRight()
+	public override void ShiftRight()
 	{
 		if (CanShiftRight()) {
 			GotoPage(GetCurrentPageIndex() + 1,true,springStrength);
@@ -81,7 +81,7 @@ public class ArrowControl : ArrowControlIer
 	}
 	void UpdateArrowState()
 	{
-		arrowLeft.isEnabled = CanShitLeft();
+		arrowLeft.isEnabled = CanShiftLeft();
 		arrowRight.isEnabled = CanShiftRight();
 	}
 

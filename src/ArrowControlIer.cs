@@ -7,15 +7,15 @@ using UnityEngine;
 public class ArrowControlIer : MonoBehaviour 
 {
 
-	public virtual void ShitLeft()
+	public virtual void ShiftLeft()
 	{
 	}
 
-	public virtual void ShitRight()
+	public virtual void ShiftRight()
 	{
 	}
 
-	public virtual bool CanShitLeft()
+	public virtual bool CanShiftLeft()
 	{
 		return false;
 	}

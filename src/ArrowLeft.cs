@@ -9,6 +9,6 @@ public class ArrowLeft : MonoBehaviour
 	
 	void OnClick() 
 	{
-		controller.ShitLeft();
+		controller.ShiftLeft();
 	}
 }

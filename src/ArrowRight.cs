@@ -9,6 +9,6 @@ public class ArrowRight : MonoBehaviour
 	
 	void OnClick() 
 	{
-		controller.ShitRight();
+		controller.ShiftRight();
 	}
 }
