@@ -4,7 +4,7 @@ using UnityEngine;
 /// Drives a horizontally paged draggable panel from two arrow buttons and enables each arrow to
 /// match the current page.
 /// </summary>
-public class ArrowControl : ArrowControlIer 
+public class ArrowControl : ArrowController 
 {
 	public UIImageButton arrowLeft;
 	public UIImageButton arrowRight;

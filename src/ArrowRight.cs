@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ArrowRight : MonoBehaviour 
 {
-	public ArrowControlIer controller;
+	public ArrowController controller;
 	
 	void OnClick() 
 	{

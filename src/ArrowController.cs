@@ -4,7 +4,7 @@ using UnityEngine;
 /// Base for page controllers that ArrowLeft and ArrowRight call; the default allows no movement in
 /// either direction.
 /// </summary>
-public class ArrowControlIer : MonoBehaviour 
+public class ArrowController : MonoBehaviour 
 {
 
 	public virtual void ShiftLeft()
