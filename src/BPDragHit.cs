@@ -15,23 +15,23 @@ public class BPDragHit : MonoBehaviour {
 
 	void TryRotateCamera(float deltaX, float deltaY)
 	{
-		var tterer = CarControleScript.cachedBus;
+		var bus = CarControleScript.cachedBus;
 		var outCamTransform = CarCameraScript.current.cachedTransform;
 		
 		// A drag across half the screen width turns the camera 180 degrees; half the height covers
 		// the whole tilt range, 80 degrees with the defaults.
-		float tempDeltaX = (float)(deltaX) / (Screen.width / 2) * 180f;
+		float tempDeltaX = deltaX / (Screen.width / 2) * 180f;
 		float tempDeltaY = deltaY / (Screen.height / 2) * (maxRotationAngle - minRotationAngle);
 		
-		outCamTransform.RotateAround(tterer.position, outCamTransform.up, tempDeltaX);
+		outCamTransform.RotateAround(bus.position, outCamTransform.up, tempDeltaX);
 		// The pose after the yaw is kept so a pitch that breaks the limits can be undone without
 		// losing the yaw.
 		Quaternion rot = outCamTransform.rotation;
 		Vector3 pos = outCamTransform.position;
 		
-		outCamTransform.RotateAround(tterer.position, outCamTransform.right, -tempDeltaY);
+		outCamTransform.RotateAround(bus.position, outCamTransform.right, -tempDeltaY);
 		// Tilt is the angle in degrees between the bus up axis and the camera up axis.
-		float tilt = Mathf.Acos(Vector3.Dot(tterer.TransformDirection(Vector3.up).normalized, outCamTransform.TransformDirection(Vector3.up).normalized));
+		float tilt = Mathf.Acos(Vector3.Dot(bus.TransformDirection(Vector3.up).normalized, outCamTransform.TransformDirection(Vector3.up).normalized));
 		tilt *= 57.295776f;
 		
 		// The pitch is undone when it tilts below the minimum or drops the camera under ground
@@ -42,6 +42,6 @@ public class BPDragHit : MonoBehaviour {
 			outCamTransform.rotation = rot;
 		}
 		// Camera yaw relative to the bus.
-		BPInput.cameraRotationDelta = outCamTransform.eulerAngles.y - tterer.eulerAngles.y;
+		BPInput.cameraRotationDelta = outCamTransform.eulerAngles.y - bus.eulerAngles.y;
 	}
 }
