@@ -105,18 +105,18 @@ public class BLInterfaceUpload : BLInterface {
 /// component.
 /// </summary>
 public class BLTransform : MonoBehaviour {
-    private bool    m_bUnsed = false;
+    private bool    m_bUnused = false;
     public bool Unused {
         get {
-            return m_bUnsed;
+            return m_bUnused;
         }
         set {
-            m_bUnsed = value;
+            m_bUnused = value;
         }
     } 
 
     void FixedUpdate() {
-        if(m_bUnsed) {
+        if(m_bUnused) {
             Destroy(this);
         }
     }

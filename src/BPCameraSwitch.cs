@@ -19,7 +19,7 @@ public class BPCameraSwitch : MonoBehaviour {
 	{
 		if(BPInput.cameraView != view){
 			BPInput.cameraView = view;
-			SwitchCamara();
+			SwitchCamera();
 		}
 	}
 	
@@ -30,14 +30,14 @@ public class BPCameraSwitch : MonoBehaviour {
 		}else{
 			BPInput.cameraView = CameraView.first;
 		}
-		SwitchCamara();
+		SwitchCamera();
 	}
 	
 	/// <summary>
 	/// Cockpit view shows the three mirrors and the four bus cameras; chase view hides them and
 	/// shows only the third-person camera.
 	/// </summary>
-	private void SwitchCamara()
+	private void SwitchCamera()
 	{
 		bool isFirstOn = (CameraView.first == BPInput.cameraView);
 		mirrorTop.gameObject.SetActive(isFirstOn);

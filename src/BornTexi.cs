@@ -38,8 +38,8 @@ public class BornTexi : MonoBehaviour
 		
 		// The areas serve only as position markers, so their renderers and mesh filters are
 		// removed. Only direct children are stripped, not deeper descendants.
-		DestoryMeshRecursive(toArea);
-		DestoryMeshRecursive(fromArea);
+		DestroyMeshRecursive(toArea);
+		DestroyMeshRecursive(fromArea);
 	}
 	
 	// Update is called once per frame
@@ -71,7 +71,7 @@ public class BornTexi : MonoBehaviour
 		SHInstantiatePool.Instance.ClearUp(reuseID);
 	}
 	
-	private void DestoryMesh(Transform trans)
+	private void DestroyMesh(Transform trans)
 	{
 		if (null != trans.renderer)
 		{
@@ -85,13 +85,13 @@ public class BornTexi : MonoBehaviour
 		}
 	}
 	
-	private void DestoryMeshRecursive(Transform trans)
+	private void DestroyMeshRecursive(Transform trans)
 	{
-		DestoryMesh(trans);
+		DestroyMesh(trans);
 		
 		for (int i = 0; i < trans.childCount; i++)
 		{			
-			DestoryMesh(trans.GetChild(i));
+			DestroyMesh(trans.GetChild(i));
 		}
 	}
 	

@@ -232,7 +232,7 @@ public class CarControleScript : MonoBehaviour {
 		}
 		else
 		{
-			// recrusive search
+			// recursive search
 			Transform trans = other.collider.transform.parent;
 			if (null != trans)
 			{

@@ -178,7 +178,7 @@ public class JudgeParking : MonoBehaviour
         // far-away frames skip the 3x33 cell loop.
         bool isNear = Vector3.Distance(busPosition, areaPosition) < (areaParkingOuter.z + CarControleScript.cachedBusArea.z) / 2.0f;
 
-        float progress = isNear ? CaculatePercent() : 0.0f;
+        float progress = isNear ? CalculatePercent() : 0.0f;
 
         bool isShow = progress > 0.0f && isOrientSame;
         parkingProgressObj.SetActive(isShow);
@@ -296,7 +296,7 @@ public class JudgeParking : MonoBehaviour
         return false;
     }
 
-    private float CaculatePercent()
+    private float CalculatePercent()
     {
         Transform busTransform = CarControleScript.cachedBus;
         Vector3 busPosition = busTransform.position;
@@ -307,36 +307,36 @@ public class JudgeParking : MonoBehaviour
         // Splits the bus footprint into wid_num x long_num cells; with 3 x 33 each cell is a third
         // as wide and 1/33 as long.
         float t = CarControleScript.cachedBusArea.x/wid_num;
-        Vector3  busWidPerVactor  = new Vector3(t,0,0);
+        Vector3  busWidPerVector  = new Vector3(t,0,0);
 
         t = CarControleScript.cachedBusArea.z/long_num;
-        Vector3  busLongPerVactor = new Vector3(0,0,t);
+        Vector3  busLongPerVector = new Vector3(0,0,t);
 
         int half_wid = wid_num / 2;
         int half_long = long_num / 2;
         int count = 0;
 
-        // Named "Long" but spans the bay's x half-width, while areaWidVactor spans its z
+        // Named "Long" but spans the bay's x half-width, while areaWidVector spans its z
         // half-length.
-        Vector3 areaLongVactor = parkingAreaTransform.right * areaParkingOuter.x / 2.0f;
-        Vector3 areaWidVactor = parkingAreaTransform.forward * areaParkingOuter.z / 2.0f;
+        Vector3 areaLongVector = parkingAreaTransform.right * areaParkingOuter.x / 2.0f;
+        Vector3 areaWidVector = parkingAreaTransform.forward * areaParkingOuter.z / 2.0f;
 
-        Vector3 A1 = areaPosition + areaWidVactor;
-        Vector3 A2 = areaPosition - areaWidVactor;
-        Vector3 A3 = A1 + areaLongVactor;
-        Vector3 A4 = A1 - areaLongVactor;
-        Vector3 A5 = A2 - areaLongVactor;
-        Vector3 A6 = A2 + areaLongVactor;
+        Vector3 A1 = areaPosition + areaWidVector;
+        Vector3 A2 = areaPosition - areaWidVector;
+        Vector3 A3 = A1 + areaLongVector;
+        Vector3 A4 = A1 - areaLongVector;
+        Vector3 A5 = A2 - areaLongVector;
+        Vector3 A6 = A2 + areaLongVector;
         
         for(int wid_index = -half_wid;wid_index <= half_wid;++wid_index)
         {
             for(int long_index = -half_long;long_index <= half_long;++long_index)
             {
-                Vector3 newBusPosition = busPosition + busRotation * (busWidPerVactor*wid_index + busLongPerVactor*long_index);
-                Vector3 B1 = newBusPosition - busRotation * (busWidPerVactor/2.0f + busLongPerVactor/2.0f);
-                Vector3 B2 = newBusPosition - busRotation * (busWidPerVactor/2.0f - busLongPerVactor/2.0f);
-                Vector3 B3 = newBusPosition + busRotation * (busWidPerVactor/2.0f + busLongPerVactor/2.0f) ;
-                Vector3 B4 = newBusPosition + busRotation * (busWidPerVactor/2.0f - busLongPerVactor/2.0f);
+                Vector3 newBusPosition = busPosition + busRotation * (busWidPerVector*wid_index + busLongPerVector*long_index);
+                Vector3 B1 = newBusPosition - busRotation * (busWidPerVector/2.0f + busLongPerVector/2.0f);
+                Vector3 B2 = newBusPosition - busRotation * (busWidPerVector/2.0f - busLongPerVector/2.0f);
+                Vector3 B3 = newBusPosition + busRotation * (busWidPerVector/2.0f + busLongPerVector/2.0f) ;
+                Vector3 B4 = newBusPosition + busRotation * (busWidPerVector/2.0f - busLongPerVector/2.0f);
 
                 // A cell counts only when all four of its corners lie strictly inside the bay.
                 if(Pointcross(B1,A3,A4,A5,A6) && Pointcross(B2,A3,A4,A5,A6) &&

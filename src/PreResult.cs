@@ -43,7 +43,7 @@ public class PreResult : MonoBehaviour {
 		timePast += Time.deltaTime;
 		if(timePast < timeRotation){
 			rotationState = true;
-			RoateAroundUpdate();
+			RotateAroundUpdate();
 		}else{
 			ShowResult();
 		}
@@ -66,7 +66,7 @@ public class PreResult : MonoBehaviour {
 			iTween.Hash("x",0,"y",0,"z",0,"time", 1.2f,"easeType", "easeInBack"));
 	}
 	
-	void RoateAroundUpdate()
+	void RotateAroundUpdate()
 	{
 		Transform bus = CarControleScript.cachedBus;
 		Transform camTransform = CarCameraScript.current.cachedTransform;
