@@ -316,17 +316,15 @@ public class JudgeParking : MonoBehaviour
         int half_long = long_num / 2;
         int count = 0;
 
-        // Named "Long" but spans the bay's x half-width, while areaWidVector spans its z
-        // half-length.
-        Vector3 areaLongVector = parkingAreaTransform.right * areaParkingOuter.x / 2.0f;
-        Vector3 areaWidVector = parkingAreaTransform.forward * areaParkingOuter.z / 2.0f;
+        Vector3 areaWidVector = parkingAreaTransform.right * areaParkingOuter.x / 2.0f;
+        Vector3 areaLongVector = parkingAreaTransform.forward * areaParkingOuter.z / 2.0f;
 
-        Vector3 A1 = areaPosition + areaWidVector;
-        Vector3 A2 = areaPosition - areaWidVector;
-        Vector3 A3 = A1 + areaLongVector;
-        Vector3 A4 = A1 - areaLongVector;
-        Vector3 A5 = A2 - areaLongVector;
-        Vector3 A6 = A2 + areaLongVector;
+        Vector3 A1 = areaPosition + areaLongVector;
+        Vector3 A2 = areaPosition - areaLongVector;
+        Vector3 A3 = A1 + areaWidVector;
+        Vector3 A4 = A1 - areaWidVector;
+        Vector3 A5 = A2 - areaWidVector;
+        Vector3 A6 = A2 + areaWidVector;
         
         for(int wid_index = -half_wid;wid_index <= half_wid;++wid_index)
         {
