@@ -16,12 +16,12 @@ public class BPSetting : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		Transform closeButton = transform.FindChild("AnchorCenter/SettingBar");
+		Transform settingBar = transform.FindChild("AnchorCenter/SettingBar");
 	
-		UILabel lblTitle = closeButton.FindChild("LabelTitle").GetComponent<UILabel>();
-		UILabel lblSound = closeButton.FindChild("LabelSound").GetComponent<UILabel>();
-		UILabel lblControl = closeButton.FindChild("LabelControl").GetComponent<UILabel>();
-		UILabel lblVersion = closeButton.FindChild("LabelVersion").GetComponent<UILabel>();
+		UILabel lblTitle = settingBar.FindChild("LabelTitle").GetComponent<UILabel>();
+		UILabel lblSound = settingBar.FindChild("LabelSound").GetComponent<UILabel>();
+		UILabel lblControl = settingBar.FindChild("LabelControl").GetComponent<UILabel>();
+		UILabel lblVersion = settingBar.FindChild("LabelVersion").GetComponent<UILabel>();
 
 		lblTitle.text = Localization.instance.Get("Setting");
 		lblSound.text = Localization.instance.Get("Sound");

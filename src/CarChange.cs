@@ -31,7 +31,7 @@ public class CarChange : MonoBehaviour {
 	/// Runs when the shop closes: unpauses, and swaps the bus only if the bus ID changed while the
 	/// shop was open.
 	/// </summary>
-	private void messageBoxDelegate(BPButton button)
+	private void messageBoxClosed(BPButton button)
 	{
 		BPInput.isGamePaused = false;
 		if(busID != BPDataShare.Instance.rcvLogin.game.busID)
@@ -45,6 +45,6 @@ public class CarChange : MonoBehaviour {
 		BPInput.isGamePaused = true;
 		// The current bus is remembered so the close handler can tell whether another was chosen.
 		busID = BPDataShare.Instance.rcvLogin.game.busID;
-		BPUtility.PopBusShopDialog(this.messageBoxDelegate);
+		BPUtility.PopBusShopDialog(this.messageBoxClosed);
 	}
 }
