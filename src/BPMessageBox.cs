@@ -20,25 +20,24 @@ public class BPMessageBox
 	public static void ShowMessageBox(string title, string content, string yes, string no = null, messageBoxDelegate callback = null, int mask = maskYES_CLOSE)
 	{
 		GameObject popBox = (GameObject)Object.Instantiate(Resources.Load("UI/MessageBox"));
-		Transform msgDlgTransform = popBox.transform.FindChild("BgDlg").transform;
+		Transform msgDlgTransform = popBox.transform.FindChild("BgDlg");
 
-		BPButtonClose noButton = msgDlgTransform.FindChild("NoButton").GetComponent<BPButtonClose>() as BPButtonClose;
-		BPButtonClose yesButton = msgDlgTransform.FindChild("YesButton").GetComponent<BPButtonClose>() as BPButtonClose;
-		BPButtonClose closeButton = msgDlgTransform.FindChild("CloseButton").GetComponent<BPButtonClose>() as BPButtonClose;
+		BPButtonClose noButton = msgDlgTransform.FindChild("NoButton").GetComponent<BPButtonClose>();
+		BPButtonClose yesButton = msgDlgTransform.FindChild("YesButton").GetComponent<BPButtonClose>();
+		BPButtonClose closeButton = msgDlgTransform.FindChild("CloseButton").GetComponent<BPButtonClose>();
 
-		UILabel titleLabel = msgDlgTransform.FindChild("TitleLabel").GetComponent<UILabel>() as UILabel;
-		UILabel contentLabel = msgDlgTransform.FindChild("ContentLabel").GetComponent<UILabel>() as UILabel;
+		UILabel titleLabel = msgDlgTransform.FindChild("TitleLabel").GetComponent<UILabel>();
+		UILabel contentLabel = msgDlgTransform.FindChild("ContentLabel").GetComponent<UILabel>();
 
-		UILabel noLabel = noButton.transform.FindChild("NoLabel").GetComponent<UILabel>() as UILabel;
-		UILabel yesLabel = yesButton.transform.FindChild("YesLabel").GetComponent<UILabel>() as UILabel;
+		UILabel noLabel = noButton.transform.FindChild("NoLabel").GetComponent<UILabel>();
+		UILabel yesLabel = yesButton.transform.FindChild("YesLabel").GetComponent<UILabel>();
 
 		titleLabel.text = title;
 		contentLabel.text = content;
 
 		if (MaskTest(mask, maskCLOSE))
 		{
-			BPButtonClose sprClose = closeButton.GetComponent<BPButtonClose>() as BPButtonClose;
-			sprClose.callback = callback;
+			closeButton.callback = callback;
 		}
 		else
 		{
@@ -60,8 +59,7 @@ public class BPMessageBox
 
 		if (MaskTest(mask, maskYES))
 		{
-			BPButtonClose sprYes = yesButton.GetComponent<BPButtonClose>() as BPButtonClose;
-			sprYes.callback = callback;
+			yesButton.callback = callback;
 
 			yesLabel.text = yes;
 		}
@@ -74,8 +72,7 @@ public class BPMessageBox
 
 		if (MaskTest(mask, maskNO))
 		{
-			BPButtonClose sprNo = noButton.GetComponent<BPButtonClose>() as BPButtonClose;
-			sprNo.callback = callback;
+			noButton.callback = callback;
 
 			noLabel.text = no;
 		}

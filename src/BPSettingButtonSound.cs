@@ -12,7 +12,7 @@ public class BPSettingButtonSound : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		imageButton = GetComponent<UIImageButton>() as UIImageButton;
+		imageButton = GetComponent<UIImageButton>();
 		
 		int flag = PlayerPrefs.GetInt("kSoundOn", 1);
 		if(flag == 1)
