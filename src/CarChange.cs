@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 
 public class CarChange : MonoBehaviour {
@@ -20,8 +19,7 @@ public class CarChange : MonoBehaviour {
 
 		Destroy (CarControleScript.cachedBus.gameObject);
 
-		string name;
-		name = string.Format("Bus{0:D2}", busID);
+		string name = string.Format("Bus{0:D2}", busID);
 		Instantiate(Resources.Load("Bus/"+name),pos,quat);
 
 		CarCameraScript.current.UpdateCameraPosition(BPConstant.cameraHeight[idx],BPConstant.cameraDistance[idx],true);

@@ -8,8 +8,7 @@ public class DDAplication:MonoBehaviour {
         return SystemInfo.deviceUniqueIdentifier;
     }
     public static string getDeviceName() {
-        string name = SystemInfo.deviceModel;
-        return name;
+        return SystemInfo.deviceModel;
     }
     public static string getAppID() {
 #if UNITY_ANDROID

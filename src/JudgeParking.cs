@@ -60,14 +60,12 @@ public class JudgeParking : MonoBehaviour
 
         if(null == warningIcon)
         {
-            string tempPath = @"/UI Root (2D)/Camera/Anchor/Panel/AnchorCenter/jinxing";
-            warningIcon = GameObject.Find(tempPath);
+            warningIcon = GameObject.Find("/UI Root (2D)/Camera/Anchor/Panel/AnchorCenter/jinxing");
         }
 
         if(null == parkingProgress)
         {
-            string tempPath = @"/UI Root (2D)/Camera/Anchor/Panel/AnchorCenter/ProgressBar";
-            parkingProgress = GameObject.Find(tempPath).transform.GetComponent<UISlider>();
+            parkingProgress = GameObject.Find("/UI Root (2D)/Camera/Anchor/Panel/AnchorCenter/ProgressBar").GetComponent<UISlider>();
         }
 
         if(null == progressLabel)
@@ -345,8 +343,7 @@ public class JudgeParking : MonoBehaviour
             }
         }
         // Fraction of cells inside, from 0 to 1; e.g. 66 of 99 cells gives about 0.67.
-        float percent = (float)count / (float)(wid_num*long_num);
-        return percent;
+        return (float)count / (wid_num*long_num);
     }
 
     private void PopGameOverDialog(bool isWin = false, int stars = 0 )
