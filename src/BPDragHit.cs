@@ -32,7 +32,7 @@ public class BPDragHit : MonoBehaviour {
 		outCamTransform.RotateAround(bus.position, outCamTransform.right, -tempDeltaY);
 		// Tilt is the angle in degrees between the bus up axis and the camera up axis.
 		float tilt = Mathf.Acos(Vector3.Dot(bus.TransformDirection(Vector3.up).normalized, outCamTransform.TransformDirection(Vector3.up).normalized));
-		tilt *= 57.295776f;
+		tilt *= Mathf.Rad2Deg;
 		
 		// The pitch is undone when it tilts below the minimum or drops the camera under ground
 		// plus minCameraHeight, or tilts past the maximum the other way.

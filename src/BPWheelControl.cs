@@ -68,7 +68,7 @@ public class BPWheelControl : MonoBehaviour {
 		// Atan2 gets (x, y) here, so angles are measured from the screen up axis.
 		float angleA = Mathf.Atan2(a, b);
 		float angleB = Mathf.Atan2(c, d);
-		float angle = (angleA - angleB) * 180 / 3.1415927f;
+		float angle = (angleA - angleB) * 180 / Mathf.PI;
 
 		// Wrap into -180..180 so a drag across the seam is not read as nearly a full turn; e.g.
 		// 340 becomes -20.

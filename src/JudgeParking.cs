@@ -84,7 +84,7 @@ public class JudgeParking : MonoBehaviour
         // two stars need at least 20 seconds left.
         twoStar = gameTime - BPConstant.twoStar[stageIndex, levelIndex];
         threeStar = gameTime - BPConstant.threeStar[stageIndex, levelIndex];
-        countDownTime = threeStar + 10.0f;
+        countDownTime = threeStar + BPConstant.countDownTime;
 
         begintime = gameTime;
 		

@@ -17,7 +17,7 @@ public class ResultNextButton : MonoBehaviour {
         // back to stage 0.
         if(levelIndex >= BPConstant.countLevel[stageIndex]) {
             levelIndex = 0;
-            stageIndex = (stageIndex + 1 >= 4) ? 0 : (stageIndex + 1);
+            stageIndex = (stageIndex + 1 >= BPConstant.countStage) ? 0 : (stageIndex + 1);
         }
 
         // The retry button takes the freed centre spot before this object is destroyed.

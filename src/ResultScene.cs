@@ -67,7 +67,7 @@ public class ResultScene : MonoBehaviour {
                 // Finds the first car whose star threshold lies above the current total, so it can
                 // tell after saving whether that threshold was crossed.
                 int newCarIdx = -1;
-                for(int i = 0; i < 9; ++i) {
+                for(int i = 0; i < BPConstant.countBus; ++i) {
                     if(BPConstant.unlockedStars[i] > allStars) {
                         newCarIdx = i;
                         break;
@@ -87,14 +87,14 @@ public class ResultScene : MonoBehaviour {
             levelIndex = levelIndex + 1;
             if(levelIndex >= BPConstant.countLevel[stageIndex]) {
                 levelIndex = 0;
-                stageIndex = (stageIndex + 1 >= 4) ? 0 : (stageIndex + 1);
+                stageIndex = (stageIndex + 1 >= BPConstant.countStage) ? 0 : (stageIndex + 1);
             }
             if(!BPUtility.isLevelUnlocked(stageIndex, levelIndex)) {
                 int totalCount = BPConstant.countLevel[stageIndex];
                 // Reaching the middle level of a stage is taken to unlock the next stage; stage 0
                 // is skipped because the index wraps there.
                 if(( levelIndex == totalCount / 2 ) ) {
-                    int stageNext = ( stageIndex + 1 >= 4 ) ? 0 : (stageIndex + 1);
+                    int stageNext = ( stageIndex + 1 >= BPConstant.countStage ) ? 0 : (stageIndex + 1);
                     if(stageNext != 0) {
                         if(!BPUtility.isSceneUnlocked(stageNext)) {
                             string stageNextName = Localization.instance.Get(BPConstant.stageName[stageNext]);
