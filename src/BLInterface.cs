@@ -156,12 +156,10 @@ public class BLTransformLogin : BLTransform {
         yield return request;
         // The delegate is cleared after one call, so each login reports once.
         if(loginDelegate != null) {
-            BLRcvLogin result = null;
-            {
-                BLJsonParser.parseLogin(request.text, out result);
-                loginDelegate(null, result);
-                loginDelegate = null;
-            }
+            BLRcvLogin result;
+            BLJsonParser.parseLogin(request.text, out result);
+            loginDelegate(null, result);
+            loginDelegate = null;
         }
     }
 }
@@ -223,12 +221,10 @@ public class BLTransformShop : BLTransform {
         WWW request = new WWW(url, postData);
         yield return request;
         if(verifyDelegate != null) {
-            BLRcvIapVerify result = null;
-            {
-                BLJsonParser.parseIapVerify(request.text, out result);
-                verifyDelegate(null, result);
-                verifyDelegate = null;
-            }
+            BLRcvIapVerify result;
+            BLJsonParser.parseIapVerify(request.text, out result);
+            verifyDelegate(null, result);
+            verifyDelegate = null;
         }
     }
 }
