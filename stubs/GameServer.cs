@@ -29,7 +29,7 @@ public static class GameServer
                 sessions[uid] = session;
                 return Answer(1, "", new { sessionID = session, game = new { uid = uid, nick = fields.GetValueOrDefault("nickname", ""), busID = 1 } });
             case "/goods/androidverify/v1.0":
-                if (!SignedIn(fields, out uint buyer)) return Answer(0, "invalid session", null);
+                if (!SignedIn(fields, out _)) return Answer(0, "invalid session", null);
                 return Answer(1, "", new { result = 0 });
             case "/user/iospush/create/v1.0":
                 if (!SignedIn(fields, out uint user)) return Answer(0, "invalid session", null);
