@@ -23,7 +23,7 @@ public class JudgeParking : MonoBehaviour
 
     private float twoStar;
     private float threeStar;
-    private float begintime;
+    private float timeLeft;
     private float gameTime;
     private float countDownTime;
     private bool isGameOver = false;
@@ -86,10 +86,10 @@ public class JudgeParking : MonoBehaviour
         threeStar = gameTime - BPConstant.threeStar[stageIndex, levelIndex];
         countDownTime = threeStar + BPConstant.countDownTime;
 
-        begintime = gameTime;
+        timeLeft = gameTime;
 		
-		var min=(int) begintime;
-		timelabel.text= string.Format("{0:D2}:{1:D2}",min/60, min%60);
+		var seconds=(int) timeLeft;
+		timelabel.text= string.Format("{0:D2}:{1:D2}",seconds/60, seconds%60);
         star1.value = 1.0f;
         star2.value = 1.0f;
         star3.value = 1.0f;
@@ -121,34 +121,34 @@ public class JudgeParking : MonoBehaviour
 	
         if(BPInput.isGameStarted)
         {
-		    begintime -= Time.deltaTime;
-		    var min=(int) begintime;
-		    timelabel.text= string.Format("{0:D2}:{1:D2}",min/60, min%60);
+		    timeLeft -= Time.deltaTime;
+		    var seconds=(int) timeLeft;
+		    timelabel.text= string.Format("{0:D2}:{1:D2}",seconds/60, seconds%60);
         }
 
         // star calc
-        if(begintime <= countDownTime)
+        if(timeLeft <= countDownTime)
         {
-            if(begintime >= threeStar)
+            if(timeLeft >= threeStar)
             {
                 // Between countDownTime and threeStar the third star drains from 1 to 0; e.g. 10
                 // seconds of slack takes it down by 0.1 per second.
-                star3.value = (begintime - threeStar) / (countDownTime - threeStar);
+                star3.value = (timeLeft - threeStar) / (countDownTime - threeStar);
             }
-            else if(begintime >= twoStar)
+            else if(timeLeft >= twoStar)
             {
-                star2.value = (begintime - twoStar) / (threeStar - twoStar);   
+                star2.value = (timeLeft - twoStar) / (threeStar - twoStar);   
             }
             else
             {
                 // Guarded so the first star reaches 0 instead of going negative once time runs
                 // out.
-                star1.value = begintime > 0.0f ? begintime / twoStar : 0.0f;
+                star1.value = timeLeft > 0.0f ? timeLeft / twoStar : 0.0f;
             }
         }
 		
         // gameover calc
-        if (begintime <= 0.0f )
+        if (timeLeft <= 0.0f )
         {
             PopGameOverDialog();
             return;
@@ -204,11 +204,11 @@ public class JudgeParking : MonoBehaviour
         // wid_num*long_num.
         if(progress == 1.0f)
         {
-            if(begintime >= threeStar)
+            if(timeLeft >= threeStar)
             {
                 PopGameOverDialog(true, 3);
             }
-            else if(begintime >= twoStar)
+            else if(timeLeft >= twoStar)
             {
                 PopGameOverDialog(true, 2);
             }
@@ -350,10 +350,10 @@ public class JudgeParking : MonoBehaviour
     {
         ResultScene.iswin = isWin;
         ResultScene.starnum = stars;
-        ResultScene.currenttime = gameTime-begintime;
+        ResultScene.currenttime = gameTime-timeLeft;
         // Any end with time left is reported as a crash, wins included, so the reason only means
         // something on a loss.
-        ResultScene.reason =  begintime <= 0.0f ? FaileReson.OutOfTime : FaileReson.Crashed;
+        ResultScene.reason =  timeLeft <= 0.0f ? FaileReson.OutOfTime : FaileReson.Crashed;
             
         // Setting both flags stops this Update and the shared input state, so the dialog opens
         // only once.
@@ -361,7 +361,7 @@ public class JudgeParking : MonoBehaviour
         BPInput.isGameOver = true;
         // A timeout goes straight to the result dialog; every other ending goes through the
         // pre-result dialog.
-        if (begintime <= 0.0f )
+        if (timeLeft <= 0.0f )
         {
             BPUtility.PopGameResultDialog();
         }
